@@ -35,7 +35,7 @@ namespace SqlServerStandIn
             public Func<string> Where;
         }
         private static readonly object GetDate = new object();
-        private static readonly string[] StatementWords = { "if", "begin", "end", "create", "alter", "exec", "execute", "insert", "select" };
+        private static readonly string[] StatementWords = { "if", "begin", "end", "create", "alter", "exec", "insert", "select" };
 
         private readonly DataSet _data;
         private readonly List<Token> _tokens;
@@ -221,7 +221,7 @@ namespace SqlServerStandIn
                 _Expect("table");
                 return _ParseAlterTable();
             }
-            if (_Accept("exec") || _Accept("execute")) {
+            if (_Accept("exec")) {
                 return _ParseExec();
             }
             if (_Accept("insert")) {
@@ -243,14 +243,11 @@ namespace SqlServerStandIn
             _Expect("<");
             decimal limit = _Number();
             List<Func<DataTable>> body = new List<Func<DataTable>>();
-            if (_Accept("begin")) {
-                while (!_Accept("end")) {
-                    if (_Peek() == null) {
-                        throw _Syntax();
-                    }
-                    body.Add(_ParseStatement());
+            _Expect("begin");
+            while (!_Accept("end")) {
+                if (_Peek() == null) {
+                    throw _Syntax();
                 }
-            } else {
                 body.Add(_ParseStatement());
             }
             return () => Convert.ToDecimal(query().Rows[0][0]) < limit ? _RunAll(body) : null;
@@ -267,16 +264,12 @@ namespace SqlServerStandIn
                     _Ident();
                     _Expect("primary");
                     _Expect("key");
-                    if (!_Accept("clustered")) {
-                        _Accept("nonclustered");
-                    }
+                    _Accept("clustered");
                     _Expect("(");
                     List<DataColumn> keys = new List<DataColumn>();
                     do {
                         keys.Add(_Column(dt, _Ident()));
-                        if (!_Accept("asc")) {
-                            _Accept("desc");
-                        }
+                        _Accept("asc");
                     } while (_Accept(","));
                     _Expect(")");
                     if (_Accept("with")) {
