@@ -228,8 +228,8 @@ namespace UserAuthorityManagementWinform.DAL
                 pDtAuth.Rows.Add("M005", "退出", "0");
                 pDtAuth.Rows.Add("M006", "原料管理", "0");
                 pDtAuth.Rows.Add("M007", "原料条码管理", "0");
-                pDtAuth.Rows.Add("M041", "批次称量报表", "0");
-                pDtAuth.Rows.Add("M040", "料桶手工入料", "0");
+                pDtAuth.Rows.Add("M041", "料桶手工入料", "0");
+                pDtAuth.Rows.Add("M040", "批次称量报表", "0");
                 pDtAuth.Rows.Add("M008", "料桶存量调整", "0");
                 pDtAuth.Rows.Add("M009", "生产管理", "0");
                 pDtAuth.Rows.Add("M010", "工单管理", "0");
@@ -250,7 +250,7 @@ namespace UserAuthorityManagementWinform.DAL
                 pDtAuth.Rows.Add("M025", "繁體中文", "0");
                 pDtAuth.Rows.Add("M026", "English", "0");
                 pDtAuth.Rows.Add("M027", "Indonesia", "0");
-                pDtAuth.Rows.Add("M028", "Ti?ngVi?t", "0");
+                pDtAuth.Rows.Add("M028", "TiếngViệt", "0");
                 pDtAuth.Rows.Add("M029", "磅秤参数设置", "0");
                 pDtAuth.Rows.Add("M030", "出厂参数设置", "0");
                 pDtAuth.Rows.Add("M031", "注销", "0");
@@ -264,8 +264,8 @@ namespace UserAuthorityManagementWinform.DAL
                 pDtAuth.Rows.Add("M005", "退出", "3");
                 pDtAuth.Rows.Add("M006", "原料管理", "3");
                 pDtAuth.Rows.Add("M007", "原料条码管理", "3");
-                pDtAuth.Rows.Add("M041", "批次称量报表", "3");
-                pDtAuth.Rows.Add("M040", "料桶手工入料", "3");
+                pDtAuth.Rows.Add("M041", "料桶手工入料", "3");
+                pDtAuth.Rows.Add("M040", "批次称量报表", "3");
                 pDtAuth.Rows.Add("M008", "料桶存量调整", "3");
                 pDtAuth.Rows.Add("M009", "生产管理", "3");
                 pDtAuth.Rows.Add("M010", "工单管理", "3");
@@ -286,7 +286,7 @@ namespace UserAuthorityManagementWinform.DAL
                 pDtAuth.Rows.Add("M025", "繁體中文", "3");
                 pDtAuth.Rows.Add("M026", "English", "3");
                 pDtAuth.Rows.Add("M027", "Indonesia", "3");
-                pDtAuth.Rows.Add("M028", "Ti?ngVi?t", "3");
+                pDtAuth.Rows.Add("M028", "TiếngViệt", "3");
                 pDtAuth.Rows.Add("M029", "磅秤参数设置", "3");
                 pDtAuth.Rows.Add("M030", "出厂参数设置", "3");
                 pDtAuth.Rows.Add("M031", "注销", "3");
@@ -298,7 +298,6 @@ namespace UserAuthorityManagementWinform.DAL
                 pDtAuth.Rows.Add("M036", "其他权限", "3");
                 pDtAuth.Rows.Add("M037", "功能按钮", "0");
                 pDtAuth.Rows.Add("M037", "功能按钮", "3");
-                pDtAuth.Rows.Add("M040", "批次称量报表", "0");
 
                 //获取所有权限组，新增对应的数据
                 DataTable dtTemp = new DB().ExecuteDataTable(@"
@@ -700,7 +699,7 @@ end
             'level-1','level-1',getdate(),getdate()
         )
     end
-", Mtd.md5("1234"));
+", Mtd.md5(Mtd.DefaultUserPassword));
             strSqlList.Add(sbSql.ToString());
             sbSql.Clear();
             sbSql.AppendFormat(@"
@@ -763,7 +762,7 @@ end
             'level-2','level-2',getdate(),getdate()
         )
     end
-", Mtd.md5("1234"));
+", Mtd.md5(Mtd.DefaultUserPassword));
             strSqlList.Add(sbSql.ToString());
             sbSql.Clear();
             sbSql.AppendFormat(@"
@@ -826,7 +825,7 @@ end
             'level-3','level-3',getdate(),getdate()
         )
     end
-", Mtd.md5("1234"));
+", Mtd.md5(Mtd.DefaultUserPassword));
             strSqlList.Add(sbSql.ToString());
             #endregion
 

@@ -17,6 +17,10 @@ namespace UserAuthorityManagementWinform.Common
         /// </summary>
         public static bool UseXml = ConfigurationManager.AppSettings["UseXml"] != null && ConfigurationManager.AppSettings["UseXml"].ToString().Trim() == "Y";
         /// <summary>
+        /// 初始用户level-1、level-2、level-3的密码，取自配置项DefaultUserPassword，未配置时为1234
+        /// </summary>
+        public static string DefaultUserPassword = ConfigurationManager.AppSettings["DefaultUserPassword"] ?? "1234";
+        /// <summary>
         /// 菜单Xml文件路径
         /// </summary>
         public static string xmlFilePathMenu = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Xml", "Menu.xml");

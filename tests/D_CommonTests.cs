@@ -55,7 +55,7 @@ namespace UserAuthorityManagementWinform.Tests
 
             DataRow[] users = Rows("select UserName,Password from t_SYS_User");
             Assert.Equal("81dc9bdb52d04dc20036dbd8313ed055", Mtd.md5("1234"));
-            Assert.Equal(Mtd.md5("1234"), users.Single(dr => dr["UserName"].ToString() == "level-1")["Password"]);
+            Assert.All(new[] { "level-1", "level-2", "level-3" }, s => Assert.Equal(Mtd.md5("7391"), users.Single(dr => dr["UserName"].ToString() == s)["Password"]));
             Assert.Contains(Rows("select UserName,UserGroupNo from t_SYS_UserGroupMapping"),
                 dr => dr["UserName"].ToString() == "level-1" && dr["UserGroupNo"].ToString() == "level-1");
 
