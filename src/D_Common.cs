@@ -1628,7 +1628,6 @@ insert into [t_SYS_UserGroupAuthority] (
         }
         private void _MultiLanguageGenXml() {
             D_WordBank_XML dbWordBankXML = new D_WordBank_XML();
-            string strFileName = Mtd.filePathWordBankMenuAuth;
             // 菜单导航树
             DataTable dtMenuAuthWord = new DataTable();
             dtMenuAuthWord.Columns.Add("WordCode");
@@ -1641,7 +1640,7 @@ insert into [t_SYS_UserGroupAuthority] (
                 dtMenuAuthWord.Rows.Add(dr["MenuNo"].ToString().Trim(), "id-ID", dr["MenuText"].ToString().Trim());
             }
 
-            dbWordBankXML._WriteDtToXmlMultiWordBank(strFileName, dtMenuAuthWord);
+            dbWordBankXML._WriteDtToXmlMultiWordBank(Mtd.filePathWordBankMenuAuth, dtMenuAuthWord);
         }
         #endregion
         
@@ -1652,9 +1651,7 @@ insert into [t_SYS_UserGroupAuthority] (
         /// <returns></returns>
         public string StringConvertToTraditional(string pStr) {
             try {
-                string result = string.Empty;
-                result = Strings.StrConv(pStr, VbStrConv.TraditionalChinese, 0);    // vbSimplifiedChinese,vbTraditionalChinese 双字节
-                return result;
+                return Strings.StrConv(pStr, VbStrConv.TraditionalChinese, 0);    // vbSimplifiedChinese,vbTraditionalChinese 双字节
             } catch {
                 throw;
             }
@@ -1666,9 +1663,7 @@ insert into [t_SYS_UserGroupAuthority] (
         /// <returns></returns>
         public string StringConvertToSimplified(string pStr) {
             try {
-                string result = string.Empty;
-                result = Strings.StrConv(pStr, VbStrConv.SimplifiedChinese, 0); // vbSimplifiedChinese,vbTraditionalChinese 双字节
-                return result;
+                return Strings.StrConv(pStr, VbStrConv.SimplifiedChinese, 0); // vbSimplifiedChinese,vbTraditionalChinese 双字节
             } catch {
                 throw;
             }
